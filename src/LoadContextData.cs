@@ -37,6 +37,11 @@ public struct LoadContextData : System.IDisposable
 		return (LoadPhase)(*_phase);
 	}
 
+	public unsafe void SetPhase(LoadPhase phase)
+	{
+		*_phase = (int)phase;
+	}
+
 	public unsafe void Dispose()
 	{
 		AllocatorFactory.Free(_worldType, _allocator);
