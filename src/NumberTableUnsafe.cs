@@ -48,7 +48,7 @@ public class NumberTableUnsafe
 		[MonoPInvokeCallback(typeof(SampleNumberTableEntry))]
 		public static unsafe float Sample(NumberTableEntryDesc* descPtr, float evaluationLocation)
         {
-            NumberTableEntryDesc desc = *descPtr;
+            var desc = *descPtr;
             switch (desc.type)
             {
             case NumberTableEntryType.Constant:
@@ -58,8 +58,8 @@ public class NumberTableUnsafe
                 // The table is addressed from startIndex. The location is rounded and clamped to
                 // the stored entries. Example: startIndex 2, location 3.6 gives index 2; any
                 // location past the end reads the last value.
-                int num = (int)math.clamp(math.round(evaluationLocation - (float)desc.startIndex), 0f, (float)(desc.values.Count - 1));
-                return desc.values[num];
+                var index = (int)math.clamp(math.round(evaluationLocation - desc.startIndex), 0f, desc.values.Count - 1);
+                return desc.values[index];
             case NumberTableEntryType.Curve:
                 return desc.curve.Evaluate(evaluationLocation);
             default:
