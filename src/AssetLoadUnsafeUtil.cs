@@ -21,9 +21,9 @@ public static class AssetLoadUnsafeUtil
 		// freed before AddSharedComponent.
 		var currentPtr = archetype.GetSharedComponent(compId, Allocator.TempJob);
 
-		for (int i = fieldNames.Length, j = 0; j < i; ++j)
+		for (var i = 0; i < fieldNames.Length; ++i)
 		{
-			var field = compEntry.GetField(fieldNames[j]);
+			var field = compEntry.GetField(fieldNames[i]);
                     
 			if((field.userFlags & (uint)UserCompReflectionFlag.Preserve) != 0)
 				continue;
@@ -58,16 +58,15 @@ public static class AssetLoadUnsafeUtil
 		var componentCount = 0;
 		var chunkPtr = collection.GetComponents(chunk, compId, false, ref componentCount);
 		var entityCount = chunk.entityCount;
-		var fieldNamesLength = fieldNames.Length;
 		var defaultPtr = desc.GetComponentData(compId);
 
 		// With no default data, the fields are zeroed for each entity. The stride between entities
 		// is compId.sizeOf.
 		if (defaultPtr == null)
 		{
-			for (int i = fieldNamesLength, j = 0; j < i; ++j)
+			for (var i = 0; i < fieldNames.Length; ++i)
 			{
-				var field = compEntry.GetField(fieldNames[j]);
+				var field = compEntry.GetField(fieldNames[i]);
 
 				if((field.userFlags & (uint)UserCompReflectionFlag.Preserve) != 0)
 					continue;
@@ -78,9 +77,9 @@ public static class AssetLoadUnsafeUtil
 		}
 		else
 		{
-			for (int i = fieldNamesLength, j = 0; j < i; ++j)
+			for (var i = 0; i < fieldNames.Length; ++i)
 			{
-				var field = compEntry.GetField(fieldNames[j]);
+				var field = compEntry.GetField(fieldNames[i]);
 
 				if((field.userFlags & (uint)UserCompReflectionFlag.Preserve) != 0)
 					continue;
