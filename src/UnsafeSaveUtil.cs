@@ -49,32 +49,32 @@ public static class UnsafeSaveUtil
 		{
 			UnsafeUtility.CopyStructureToPtr(ref metaHeader, ptr);
 
-			var gameVersionPtr = (char*)((byte*)ptr + UnsafeUtility.SizeOf<SaveFileMetaDataHeader>());
+			var writePtr = (char*)((byte*)ptr + UnsafeUtility.SizeOf<SaveFileMetaDataHeader>());
 
 			for (var i = 0; i < gameVersion.Length; ++i)
 			{
-				*gameVersionPtr = gameVersion[i];
-				++gameVersionPtr;
+				*writePtr = gameVersion[i];
+				++writePtr;
 			}
 
 			// The preview header goes straight after the version chars, so it is not aligned.
-			UnsafeUtility.CopyStructureToPtr(ref previewHeader, gameVersionPtr);
+			UnsafeUtility.CopyStructureToPtr(ref previewHeader, writePtr);
 
-			gameVersionPtr = (char*)((byte*)gameVersionPtr + UnsafeUtility.SizeOf<SaveFilePreviewDataHeader>());
+			writePtr = (char*)((byte*)writePtr + UnsafeUtility.SizeOf<SaveFilePreviewDataHeader>());
 
 			for (var i = 0; i < previewData.primaryWeaponName.Length; ++i)
 			{
-				*gameVersionPtr = previewData.primaryWeaponName[i];
-				++gameVersionPtr;
+				*writePtr = previewData.primaryWeaponName[i];
+				++writePtr;
 			}
 
 			for (var i = 0; i < previewData.secondaryWeaponName.Length; ++i)
 			{
-				*gameVersionPtr = previewData.secondaryWeaponName[i];
-				++gameVersionPtr;
+				*writePtr = previewData.secondaryWeaponName[i];
+				++writePtr;
 			}
 
-			UnsafeUtility.CopyStructureToPtr(ref previewData.footer, gameVersionPtr);
+			UnsafeUtility.CopyStructureToPtr(ref previewData.footer, writePtr);
 		}
 	}
 
@@ -98,21 +98,21 @@ public static class UnsafeSaveUtil
 		{
 			metaData.exists = true;
 			
-			var readByteCount = new byte[UnsafeUtility.SizeOf<SaveFileMetaDataHeader>()];
-			stream.Read(readByteCount, 0, readByteCount.Length);
+			var readBytes = new byte[UnsafeUtility.SizeOf<SaveFileMetaDataHeader>()];
+			stream.Read(readBytes, 0, readBytes.Length);
 			var metaHeader = new SaveFileMetaDataHeader();
 
-			fixed (void* ptr = readByteCount)
+			fixed (void* ptr = readBytes)
 				UnsafeUtility.CopyPtrToStructure(ptr, out metaHeader);
 
 			metaData.ticks = metaHeader.ticks;
 
 			// StringByteCount throws FormatException on a negative or oversized length read from
 			// the file.
-			readByteCount = new byte[StringByteCount(metaHeader.buildVersionLength)]; // string is 2 bytes per char
-			stream.Read(readByteCount, 0, readByteCount.Length);
+			readBytes = new byte[StringByteCount(metaHeader.buildVersionLength)]; // string is 2 bytes per char
+			stream.Read(readBytes, 0, readBytes.Length);
 
-			fixed (void* ptr = readByteCount)
+			fixed (void* ptr = readBytes)
 			{
 				var gameVersionPtr = (char*)ptr;
 				metaData.buildVersion = new string(gameVersionPtr, 0, metaHeader.buildVersionLength);
@@ -121,11 +121,11 @@ public static class UnsafeSaveUtil
 			if (HasSaveFilePreview(metaData.buildVersion))
 			{
 				previewData.exists = true;
-				readByteCount = new byte[UnsafeUtility.SizeOf<SaveFilePreviewDataHeader>()];
-				stream.Read(readByteCount, 0, readByteCount.Length);
+				readBytes = new byte[UnsafeUtility.SizeOf<SaveFilePreviewDataHeader>()];
+				stream.Read(readBytes, 0, readBytes.Length);
 				var previewHeader = new SaveFilePreviewDataHeader();
 
-				fixed (void* ptr = readByteCount)
+				fixed (void* ptr = readBytes)
 					UnsafeUtility.CopyPtrToStructure(ptr, out previewHeader);
 
 				var primaryByteCount = StringByteCount(previewHeader.primaryWeaponNameLength);
@@ -134,10 +134,10 @@ public static class UnsafeSaveUtil
 				if ((long)primaryByteCount + secondaryByteCount > int.MaxValue)
 					throw new FormatException("Save file preview header has invalid weapon name lengths.");
 
-				readByteCount = new byte[primaryByteCount + secondaryByteCount];
-				stream.Read(readByteCount, 0, readByteCount.Length);
+				readBytes = new byte[primaryByteCount + secondaryByteCount];
+				stream.Read(readBytes, 0, readBytes.Length);
 
-				fixed (void* ptr = readByteCount)
+				fixed (void* ptr = readBytes)
 				{
 					var previewDataPtr = (char*)ptr;
 					previewData.primaryWeaponName = new string(previewDataPtr, 0, previewHeader.primaryWeaponNameLength);
@@ -146,14 +146,11 @@ public static class UnsafeSaveUtil
 					previewData.secondaryWeaponName = new string(previewDataPtr, 0, previewHeader.secondaryWeaponNameLength);
 				}
 				
-				readByteCount = new byte[UnsafeUtility.SizeOf<SaveFilePreviewDataFooter>()];
-				stream.Read(readByteCount, 0, readByteCount.Length);
-				var footer = new SaveFilePreviewDataFooter();
-				
-				fixed (void* ptr = readByteCount)
-					UnsafeUtility.CopyPtrToStructure(ptr, out footer);
-                
-				previewData.footer = footer;
+				readBytes = new byte[UnsafeUtility.SizeOf<SaveFilePreviewDataFooter>()];
+				stream.Read(readBytes, 0, readBytes.Length);
+
+				fixed (void* ptr = readBytes)
+					UnsafeUtility.CopyPtrToStructure(ptr, out previewData.footer);
 			}
 		}
 	}
@@ -172,14 +169,14 @@ public static class UnsafeSaveUtil
 		{
 			UnsafeUtility.CopyPtrToStructure(ptr, out SaveFileMetaDataHeader metaHeader);
 			offset += UnsafeUtility.SizeOf<SaveFileMetaDataHeader>();
-			var gameVersionPtr = (char*)((byte*)ptr + offset);
+			var readPtr = (char*)((byte*)ptr + offset);
 
 			var gameVersionByteCount = StringByteCount(metaHeader.buildVersionLength);
 			// Written as a subtraction so large lengths cannot overflow the comparison.
 			if (gameVersionByteCount > bytes.Length - offset)
 				throw new FormatException("Save file meta data header has an invalid build version length.");
 
-			var gameVersion = new string(gameVersionPtr, 0, metaHeader.buildVersionLength);
+			var gameVersion = new string(readPtr, 0, metaHeader.buildVersionLength);
 			offset += gameVersionByteCount;
 			
 			if (HasSaveFilePreview(gameVersion))
@@ -187,8 +184,8 @@ public static class UnsafeSaveUtil
 				if (UnsafeUtility.SizeOf<SaveFilePreviewDataHeader>() > bytes.Length - offset)
 					throw new FormatException("Save file is too short to contain a preview header.");
 
-				gameVersionPtr = (char*)((byte*)ptr + offset);
-				UnsafeUtility.CopyPtrToStructure(gameVersionPtr, out SaveFilePreviewDataHeader previewHeader);
+				readPtr = (char*)((byte*)ptr + offset);
+				UnsafeUtility.CopyPtrToStructure(readPtr, out SaveFilePreviewDataHeader previewHeader);
 
 				offset += UnsafeUtility.SizeOf<SaveFilePreviewDataHeader>();
 
